@@ -319,6 +319,9 @@ namespace VisualEditor
         public FormMain()
         {
             InitializeComponent();
+            // Mono sizes the top panel for one row, which hides the standard toolbar's row behind
+            // the workplace; the panel keeps room for both of its rows.
+            dockMain.TopToolStripPanel.MinimumSize = new Size(0, menuMain.Height + toolbarStandard.Height);
 
             // Centres the canvas once at startup, before the panel first resizes. The handler
             // ignores its arguments, so nulls are fine here.

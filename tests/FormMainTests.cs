@@ -109,7 +109,10 @@ namespace VisualEditor.Tests
                     Assert.Equal("&Файл", main.MainMenuStrip.Items[0].Text);
                     Assert.True(Field<ToolStripButton>(main, "toolbarToolsSelect").Checked);
                     Assert.Equal(FormMain.WorkingMode.Select, main.Mode);
-                    Assert.True(Field<ToolStrip>(main, "toolbarStandard").Visible);
+                    // The standard toolbar stands above the workplace, not behind it.
+                    ToolStrip standard = Field<ToolStrip>(main, "toolbarStandard");
+                    Assert.True(standard.Visible && standard.PointToScreen(new Point(0, standard.Height)).Y
+                        <= Field<Panel>(main, "pnlWorkplace").PointToScreen(Point.Empty).Y);
                     Assert.Equal(DockStyle.Right, Field<PaletteControl>(main, "paletteMain").Dock);
                     Assert.Equal("Готово", Field<ToolStripStatusLabel>(main, "statusMainInfo").Text);
                 }

@@ -582,7 +582,8 @@ namespace VisualEditor
             // Shrinks the box by one pixel on each side. A 32x17 area becomes 30x15.
             rectFill.Inflate(-1, -1);
             e.Graphics.FillRectangle(objectBrush, rectFill);
-            e.Graphics.DrawRectangle(new Pen(paletteMain.LineColor, 2), rectFill);
+            using (Pen penLine = new Pen(paletteMain.LineColor, 2))
+                e.Graphics.DrawRectangle(penLine, rectFill);
         }
     }
 }

@@ -466,7 +466,7 @@ namespace VisualEditor
                 if (item.Checked)
                 {
                     Type type = Type.GetType(
-		                String.Format("VisualEditor.{0}", (string)item.Tag));
+		                String.Format("VisualEditor.{0}", item.Tag));
 
                     ConstructorInfo constr = type.GetConstructor(
 		                new Type[] { typeof(Brush), typeof(Pen) });

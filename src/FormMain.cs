@@ -374,7 +374,7 @@ namespace VisualEditor
             foreach (VisualObject vo in document.Items)
                 vo.Draw(e.Graphics);
 
-            if (isMouseDown == true)
+            if (isMouseDown)
             {
                 // Normalised so that dragging up or left still gives a positive size. Example:
                 // start (50,40), current (10,60) gives (10,40,40,20).
@@ -518,7 +518,7 @@ namespace VisualEditor
 
             // The preview follows the cursor only while the button is held after a MouseDown in
             // Draw mode.
-            if (isMouseDown != false)
+            if (isMouseDown)
                 if (previewObject != null)
                     previewObject.ObjectRectangle = new Rectangle(
                         Math.Min(ptStart.X, ptCurrent.X), Math.Min(ptStart.Y, ptCurrent.Y),
@@ -529,7 +529,7 @@ namespace VisualEditor
 
         private void pictureCanvas_MouseUp(object sender, MouseEventArgs e)
         {
-            if (isMouseDown == true)
+            if (isMouseDown)
             {
                 switch (Mode)
                 {

@@ -11,7 +11,7 @@ namespace VisualEditor
 {
     public class FormMain : Form
     {
-        #region Partial class works
+        #region Designer code
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -315,7 +315,7 @@ namespace VisualEditor
             Draw
         }
 
-        #region FormMain MyRegion
+        #region Constructor and handlers
         public FormMain()
         {
             InitializeComponent();

@@ -20,7 +20,7 @@ namespace VisualEditor
             get { return lineColor; }
         }
 
-        #region Partial class works
+        #region Designer code
         private IContainer components = null;
 
         protected override void Dispose(bool disposing)
